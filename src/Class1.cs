@@ -1,0 +1,269 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.IO;
+using System.IO.Compression;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using System.Web;
+namespace mainlib
+{
+    class PlaceholderClass
+    {
+        public PlaceholderClass()
+        {
+        }
+    }
+    public class ServiceResultStatus
+    {
+        public string ServiceName { get => serviceName; set => serviceName = value; }
+        public string ServiceMessage { get => serviceMessage; set => serviceMessage = value; }
+        public int ServiceStatus { get => serviceStatus; set => serviceStatus = value; }
+
+        private string serviceName;
+
+        private string serviceMessage;
+
+        private int serviceStatus;
+        public ServiceResultStatus()
+        {
+        }
+    }
+    public class cHisSaleTran
+    {
+        public string ECR_NO { get => eCR_NO; set => eCR_NO = value; }
+        public string SYS_DATE { get => sYS_DATE; set => sYS_DATE = value; }
+        public cHisSaleTran()
+        {
+        }
+
+        private string eCR_NO;
+        private string sYS_DATE;
+    }
+    public class WcfCWB
+    {
+        public string area { get => _area; set => _area = value; }
+        public string url { get => _url; set => _url = value; }
+        public string title { get => _title; set => _title = value; }
+        public string link { get => _link; set => _link = value; }
+        public string description { get => _description; set => _description = value; }
+        public string pubDate { get => _pubDate; set => _pubDate = value; }
+
+        private string _area;
+
+        private string _url;
+
+        private string _title;
+
+        private string _link;
+
+        private string _description;
+
+        private string _pubDate;
+    }
+    public class WcfCAPTCHA
+    {
+        public string PUBLICKEY { get => _PUBLICKEY; set => _PUBLICKEY = value; }
+        public string MIXKEY { get => _MIXKEY; set => _MIXKEY = value; }
+
+        private string _PUBLICKEY;
+
+        private string _MIXKEY;
+    }
+
+    public class lineapi
+    {
+
+       //這裡是line 傳送功能
+
+       const int CONST_SUCCEED = 0;
+       const int CONST_FAILURE = 1;
+
+       /// <summary>
+       /// Returns CONST_SUCCEED or CONST_FAILURE. resCode receives the response body on success or
+       /// the exception text on failure.
+       /// </summary>
+       private static int HttpPost(string url, string[] paramName, string[] paramVal, ref string resCode, string Authorization)
+       {
+           //0--succeed, 1--failure
+           try
+           {
+               HttpWebRequest req = WebRequest.Create(new Uri(url)) as HttpWebRequest;
+               req.Credentials = CredentialCache.DefaultCredentials;
+
+               WebHeaderCollection header = req.Headers;
+               // An empty Authorization string sends no header. The callers always pass "Bearer "
+               // plus the token, so the header is present even when the token is empty.
+               if (Authorization.Length > 0)
+                   header.Add("Authorization", Authorization);
+
+               req.Method = "POST";
+               req.ContentType = "application/x-www-form-urlencoded";
+
+               //Generate post objects
+               StringBuilder paramz = new StringBuilder();
+               // paramName and paramVal are paired by index. paramVal must be at least as long as
+               // paramName, or the indexing throws and the catch reports failure.
+               for (int i = 0; i < paramName.Length; i++)
+               {
+                   // Only values are URL-encoded, so names must already be form-safe. Every pair
+                   // ends with "&", so two pairs give "a=1&b=2&".
+                   paramz.Append(paramName[i]);
+                   paramz.Append("=");
+                   paramz.Append(HttpUtility.UrlEncode(paramVal[i]));
+                   paramz.Append("&");
+               }
+
+               //Encode post objects
+               byte[] formData = UTF8Encoding.UTF8.GetBytes(paramz.ToString());
+               // ContentLength is the UTF-8 byte count, not the character count. Two CJK
+               // characters therefore count as 6 bytes.
+               req.ContentLength = formData.Length;
+
+               //Post it
+               using (Stream post = req.GetRequestStream())
+               {
+                   post.Write(formData, 0, formData.Length);
+               }
+
+               //Read response
+               using (HttpWebResponse resp = req.GetResponse() as HttpWebResponse)
+               {
+                   // The response is read as UTF-8 unless the stream begins with a byte-order
+                   // mark. A non-2xx reply throws from GetResponse, so it goes through the catch
+                   // as failure rather than reaching here.
+                   StreamReader sr = new StreamReader(resp.GetResponseStream());
+                   resCode = sr.ReadToEnd();
+               }
+               return CONST_SUCCEED;
+           }
+           catch (Exception e)
+           {
+               // The full exception text, not just the message, is handed back through resCode, so
+               // callers receive the stack trace as well.
+               resCode = e.ToString(); //紀錄執行過程的錯誤
+               return CONST_FAILURE;
+           }
+       }
+
+       /// <summary>
+       /// Returns an empty string only when the reply JSON has "status" equal to "200". Otherwise
+       /// it returns a "1." error built from status and message, or a "2." error holding the
+       /// transport exception.
+       /// </summary>
+       public string Notification(string access_token, string sendmessage)
+       {
+           string resMsg = string.Empty;
+           string myAuthorization = string.Empty;
+           string statusLine = string.Empty;
+           string messageLine = string.Empty;
+           string sendMsg = string.Empty;
+           string[] paramName = { "message" };
+           string[] paramval = { sendmessage };
+
+           myAuthorization = string.Format("Bearer {0}", access_token);
+           //屬性myAuthorization如果有值，才會帶入標頭
+           if (HttpPost("https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
+           {
+               // This runs outside HttpPost's try block, so a body that is not a JSON object
+               // throws to the caller instead of becoming an error string.
+               var jobj = Newtonsoft.Json.Linq.JObject.Parse(resMsg);
+               // jn and jv come from the same Properties() sequence, so index i in one matches
+               // index i in the other.
+               var jn = jobj.Properties().Select(item => item.Name.ToString()).ToArray(); //key
+               var jv = jobj.Properties().Select(item => item.Value.ToString()).ToArray(); //value
+               if (jv != null)
+               {
+                   for (int i = 0; i < jn.Length; i++)
+                   {
+                       string itemName = jn[i];
+                       string itemValue = jv[i];
+                       // If a key repeats, the last value wins. A missing "status" leaves
+                       // statusLine empty, which counts as failure.
+                       if (itemName.Equals("status"))
+                           statusLine = itemValue;
+                       if (itemName.Equals("message"))
+                           messageLine = itemValue;
+                   }
+               }                                                       
+               // The comparison is an ordinal string match on the JSON value's text, so a numeric
+               // 200 matches via ToString().
+               if (statusLine.Equals("200"))
+               {//通知成功
+                   sendMsg = "";
+               }
+               else
+               {//通知失敗
+                   sendMsg = string.Format("1.notify錯誤。{0}：{1}", statusLine, messageLine);
+               }
+           }
+           else
+           {
+               sendMsg = string.Format("2.notify錯誤。{0}", resMsg);
+               
+           }
+           return sendMsg;
+       }
+
+       /// <summary>
+       /// Same flow and return contract as Notification, with two extra form fields for the image.
+       /// </summary>
+       public string NotificationImage(string access_token, string sendmessage,string imageFullsize)
+       {//可以貼圖的
+
+              string resMsg = string.Empty;
+              string myAuthorization = string.Empty;
+              string statusLine = string.Empty;
+              string messageLine = string.Empty;
+              string sendMsg = string.Empty;
+
+              string[] paramName = { "message", "imageThumbnail", "imageFullsize" };
+              // The same link is sent as both the thumbnail and the full-size image.
+              string[] paramval = { sendmessage, imageFullsize, imageFullsize };
+
+
+              myAuthorization = string.Format("Bearer {0}", access_token);
+              //屬性myAuthorization如果有值，才會帶入標頭
+              if (HttpPost("https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
+              {
+                  
+                  var jobj = Newtonsoft.Json.Linq.JObject.Parse(resMsg);
+                  var jn = jobj.Properties().Select(item => item.Name.ToString()).ToArray(); //key
+                  var jv = jobj.Properties().Select(item => item.Value.ToString()).ToArray(); //value
+                  if (jv != null)
+                  {
+                      for (int i = 0; i < jn.Length; i++)
+                      {
+                          string itemName = jn[i];
+                          string itemValue = jv[i];
+                          if (itemName.Equals("status"))
+                              statusLine = itemValue;
+                          if (itemName.Equals("message"))
+                              messageLine = itemValue;
+                      }
+                  }
+                  if (statusLine.Equals("200"))
+                  {//通知成功
+                      sendMsg = "";
+                  }
+                  else
+                  {//通知失敗
+                      sendMsg = string.Format("1.notify錯誤。{0}：{1}", statusLine, messageLine);
+                  }
+                  
+              }
+              else
+              {
+                  sendMsg = string.Format("2.notify錯誤。{0}", resMsg);
+              }
+              return sendMsg;
+          
+       }
+    
+    
+ }
+
+
+}
