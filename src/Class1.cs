@@ -73,6 +73,210 @@ namespace mainlib
         private string _MIXKEY;
     }
 
+    public class cSYS_PROCDAT
+    {
+        public string MsgId { get => _MsgId; set => _MsgId = value; }
+        public string PROC_NAME { get => _PROC_NAME; set => _PROC_NAME = value; }
+        public string PROC_TEXT { get => _PROC_TEXT; set => _PROC_TEXT = value; }
+        public string SYS_GROUP { get => _SYS_GROUP; set => _SYS_GROUP = value; }
+
+        private string _MsgId;
+
+        private string _PROC_NAME;
+
+        private string _PROC_TEXT;
+
+        private string _SYS_GROUP;
+    }
+    public class cSYS_userdat
+    {
+        public string MsgId { get => _MsgId; set => _MsgId = value; }
+        public string USER_ID { get => _USER_ID; set => _USER_ID = value; }
+        public string USER_PASSWD { get => _USER_PASSWD; set => _USER_PASSWD = value; }
+        public string USER_NAME { get => _USER_NAME; set => _USER_NAME = value; }
+        public string USER_DEPT { get => _USER_DEPT; set => _USER_DEPT = value; }
+        public string USER_MEMO { get => _USER_MEMO; set => _USER_MEMO = value; }
+        public int USER_PREM { get => _USER_PREM; set => _USER_PREM = value; }
+        public string CREATE_ID { get => _CREATE_ID; set => _CREATE_ID = value; }
+        public DateTime CREATE_DT { get => _CREATE_DT; set => _CREATE_DT = value; }
+        public string NO_STORE { get => _NO_STORE; set => _NO_STORE = value; }
+
+        private string _MsgId;
+
+        private string _USER_ID;
+
+        private string _USER_PASSWD;
+
+        private string _USER_NAME;
+
+        private string _USER_DEPT;
+
+        private string _USER_MEMO;
+
+        private int _USER_PREM;
+
+        private string _CREATE_ID;
+
+        private DateTime _CREATE_DT;
+
+        private string _NO_STORE;
+    }
+    public class cPOS_passwd
+    {
+        public string comcode { get => _comcode; set => _comcode = value; }
+        public string USER_ID { get => _USER_ID; set => _USER_ID = value; }
+        public string SALE_PID { get => _SALE_PID; set => _SALE_PID = value; }
+        public string SALE_NAME { get => _SALE_NAME; set => _SALE_NAME = value; }
+
+        private string _comcode;
+
+        private string _USER_ID;
+
+        private string _SALE_PID;
+
+        private string _SALE_NAME;
+    }
+    public class cSYS_VNDRDAT
+    {
+        public string VNDRNO { get => _VNDRNO; set => _VNDRNO = value; }
+        public string VNDRNAME { get => _VNDRNAME; set => _VNDRNAME = value; }
+        public string VNDRNO_SUB { get => _VNDRNO_SUB; set => _VNDRNO_SUB = value; }
+        public string VNDRNAME_SUB { get => _VNDRNAME_SUB; set => _VNDRNAME_SUB = value; }
+
+        private string _VNDRNO;
+
+        private string _VNDRNAME;
+
+        private string _VNDRNO_SUB;
+
+        private string _VNDRNAME_SUB;
+    }
+    public class cPOS_ecrdat
+    {
+        public string MsgId { get => _MsgId; set => _MsgId = value; }
+        public string ECR_NO { get => _ECR_NO; set => _ECR_NO = value; }
+        public string ECR_OPER { get => _ECR_OPER; set => _ECR_OPER = value; }
+        public string ECR_FLOOR { get => _ECR_FLOOR; set => _ECR_FLOOR = value; }
+        public string ECR_MEMO { get => _ECR_MEMO; set => _ECR_MEMO = value; }
+        public string ECR_VER { get => _ECR_VER; set => _ECR_VER = value; }
+        public string ECR_IP { get => _ECR_IP; set => _ECR_IP = value; }
+        public int ECR_PW { get => _ECR_PW; set => _ECR_PW = value; }
+        public string VNDRNO { get => _VNDRNO; set => _VNDRNO = value; }
+        public string VNDRNAME { get => _VNDRNAME; set => _VNDRNAME = value; }
+        public string VNDRNO_SUB { get => _VNDRNO_SUB; set => _VNDRNO_SUB = value; }
+        public string SUBNAME { get => _SUBNAME; set => _SUBNAME = value; }
+        public string COMCODE { get => _COMCODE; set => _COMCODE = value; }
+        public string SERVICEHOST { get => _SERVICEHOST; set => _SERVICEHOST = value; }
+        public DateTime LOGIN_DT { get => _LOGIN_DT; set => _LOGIN_DT = value; }
+        public DateTime LOGOUT_DT { get => _LOGOUT_DT; set => _LOGOUT_DT = value; }
+        public string CREATE_ID { get => _CREATE_ID; set => _CREATE_ID = value; }
+        public DateTime CREATE_DT { get => _CREATE_DT; set => _CREATE_DT = value; }
+
+        private string _MsgId;
+
+        private string _ECR_NO;
+
+        private string _ECR_OPER;
+
+        private string _ECR_FLOOR;
+
+        private string _ECR_MEMO;
+
+        private string _ECR_VER;
+
+        private string _ECR_IP;
+
+        private int _ECR_PW;
+
+        private string _VNDRNO;
+
+        private string _VNDRNAME;
+
+        private string _VNDRNO_SUB;
+
+        private string _SUBNAME;
+
+        private string _COMCODE;
+
+        private string _SERVICEHOST;
+
+        private DateTime _LOGIN_DT;
+
+        private DateTime _LOGOUT_DT;
+
+        private string _CREATE_ID;
+
+        private DateTime _CREATE_DT;
+    }
+    public class cSYS_empdat
+    {
+        public string MsgId { get => _MsgId; set => _MsgId = value; }
+        public string EMPKIND { get => _EMPKIND; set => _EMPKIND = value; }
+        public string EMPNO { get => _EMPNO; set => _EMPNO = value; }
+        public string VNDRNO { get => _VNDRNO; set => _VNDRNO = value; }
+        public string EMPNAME { get => _EMPNAME; set => _EMPNAME = value; }
+
+        private string _MsgId;
+
+        private string _EMPKIND;
+
+        private string _EMPNO;
+
+        private string _VNDRNO;
+
+        private string _EMPNAME;
+    }
+    public class WcfOLAPLOG
+    {
+        public string Type { get => _Type; set => _Type = value; }
+        public string LoginUserId { get => _LoginUserId; set => _LoginUserId = value; }
+        public string Sel { get => _Sel; set => _Sel = value; }
+        public string Area { get => _Area; set => _Area = value; }
+        public int AreaIndex { get => _AreaIndex; set => _AreaIndex = value; }
+
+        private string _Type;
+
+        private string _LoginUserId;
+
+        private string _Sel;
+
+        private string _Area;
+
+        private int _AreaIndex;
+    }
+    public class cKEY_TEXT
+    {
+        public string KEY_ID { get => _KEY_ID; set => _KEY_ID = value; }
+        public string KEY_TEXT { get => _KEY_TEXT; set => _KEY_TEXT = value; }
+
+        private string _KEY_ID;
+
+        private string _KEY_TEXT;
+    }
+    public class cSYS_STORETYPE : cKEY_TEXT { }
+    public class cSYS_STOREFG_AREABASE : cKEY_TEXT { }
+    public class cSYS_STOREID_DEP : cKEY_TEXT { }
+    public class cSYS_STOREFG_STORE : cKEY_TEXT { }
+    public class cSYS_STOREFG_ORD : cKEY_TEXT { }
+    public class cSYS_STOREFG_TAXSTORE : cKEY_TEXT { }
+    public class cSYS_STOREFG_DISTYPE : cKEY_TEXT { }
+    public class cSYS_STOREFG_TFMINV : cKEY_TEXT { }
+    public class cPOS_NM_STORE
+    {
+        public string MsgId { get => _MsgId; set => _MsgId = value; }
+        public string NO_STORE { get => _NO_STORE; set => _NO_STORE = value; }
+        public string NM_STORE { get => _NM_STORE; set => _NM_STORE = value; }
+        public string KEY_TEXT { get => _KEY_TEXT; set => _KEY_TEXT = value; }
+
+        private string _MsgId;
+
+        private string _NO_STORE;
+
+        private string _NM_STORE;
+
+        private string _KEY_TEXT;
+    }
+
     public class lineapi
     {
 

@@ -1,0 +1,21 @@
+#!/usr/bin/env bash
+# Installs what is missing, starts MariaDB, creates the NEWPMS database with its test data,
+# then builds and runs the tests.
+set -euo pipefail
+cd "$(dirname "$0")"
+
+need=()
+command -v mono >/dev/null || need+=(mono-complete)
+[ -x /usr/sbin/mariadbd ] || need+=(mariadb-server)
+if [ ${#need[@]} -gt 0 ]; then
+  apt-get update -q
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -q "${need[@]}"
+fi
+mariadb-admin ping >/dev/null 2>&1 || service mariadb start
+
+mariadb -e "DROP DATABASE IF EXISTS NEWPMS; CREATE DATABASE NEWPMS CHARACTER SET utf8mb4;
+  CREATE USER IF NOT EXISTS 'newpms'@'%' IDENTIFIED BY 'newpms'; GRANT ALL ON NEWPMS.* TO 'newpms'@'%';"
+mariadb --default-character-set=utf8mb4 NEWPMS < db/NEWPMS.sql
+mariadb --default-character-set=utf8mb4 NEWPMS < tests/testdata.sql
+
+dotnet test tests/tests.csproj
