@@ -27,3 +27,7 @@ INSERT INTO SYS_storefgord VALUES ('Y', '可訂貨');
 INSERT INTO SYS_storefgtaxstore VALUES ('Y', '應稅');
 INSERT INTO SYS_storefgdistype VALUES ('1', '直營');
 INSERT INTO SYS_storefgtfminv VALUES ('Y', '轉發票');
+INSERT INTO SYS_usermenu VALUES ('U002', 'OLD0001');
+INSERT INTO POS_ecrdat (ECR_NO, ECR_IP, ECR_PW) VALUES ('04', '127.0.0.1:18080', NULL);
+INSERT INTO POS_saletran VALUES ('01', '20261201', 1, 'C01', 'AB12345678');
+INSERT INTO SYS_olapstd VALUES ('SALE', 'ROW', 0, '門市');
