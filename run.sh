@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Installs what is missing, starts MariaDB, creates the NEWPMS database with its test data,
-# then builds and runs the tests.
+# starts the stand-in for the outside services (stubs/stub.py), then builds and runs the tests.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -17,5 +17,10 @@ mariadb -e "DROP DATABASE IF EXISTS NEWPMS; CREATE DATABASE NEWPMS CHARACTER SET
   CREATE USER IF NOT EXISTS 'newpms'@'%' IDENTIFIED BY 'newpms'; GRANT ALL ON NEWPMS.* TO 'newpms'@'%';"
 mariadb --default-character-set=utf8mb4 NEWPMS < db/NEWPMS.sql
 mariadb --default-character-set=utf8mb4 NEWPMS < tests/testdata.sql
+
+export NOTIFY_LOG=$(mktemp)
+python3 stubs/stub.py 18080 01 test-token "$NOTIFY_LOG" &
+stub=$!
+trap 'kill $stub; rm -f "$NOTIFY_LOG"' EXIT
 
 dotnet test tests/tests.csproj

@@ -8,6 +8,7 @@ using System.IO.Compression;
 using System.Runtime.Serialization.Json;
 using System.Text;
 using System.Web;
+using System.Web.Configuration;
 namespace mainlib
 {
     class PlaceholderClass
@@ -369,7 +370,7 @@ namespace mainlib
 
            myAuthorization = string.Format("Bearer {0}", access_token);
            //屬性myAuthorization如果有值，才會帶入標頭
-           if (HttpPost("https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
+           if (HttpPost(WebConfigurationManager.AppSettings["LineNotifyUrl"] ?? "https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
            {
                // This runs outside HttpPost's try block, so a body that is not a JSON object
                // throws to the caller instead of becoming an error string.
@@ -430,7 +431,7 @@ namespace mainlib
 
               myAuthorization = string.Format("Bearer {0}", access_token);
               //屬性myAuthorization如果有值，才會帶入標頭
-              if (HttpPost("https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
+              if (HttpPost(WebConfigurationManager.AppSettings["LineNotifyUrl"] ?? "https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
               {
                   
                   var jobj = Newtonsoft.Json.Linq.JObject.Parse(resMsg);
