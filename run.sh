@@ -1,6 +1,8 @@
 #!/usr/bin/env bash
-# Installs what is missing, starts MariaDB, creates the NEWPMS database with its test data,
-# starts the stand-in for the outside services (stubs/stub.py), then builds and runs the tests.
+# bash run.sh: installs what is missing, starts MariaDB, creates the NEWPMS database with its test
+# data, starts the stand-in for the outside services (stubs/stub.py), then builds and runs the tests.
+# bash run.sh example: the same set-up (the stand-in only where it isn't running), then builds and
+# runs the example.
 set -euo pipefail
 cd "$(dirname "$0")"
 
@@ -19,8 +21,16 @@ mariadb --default-character-set=utf8mb4 NEWPMS < db/NEWPMS.sql
 mariadb --default-character-set=utf8mb4 NEWPMS < tests/testdata.sql
 
 export NOTIFY_LOG=$(mktemp)
-python3 stubs/stub.py 18080 01 test-token "$NOTIFY_LOG" &
-stub=$!
-trap 'kill $stub; rm -f "$NOTIFY_LOG"' EXIT
+trap 'rm -f "$NOTIFY_LOG"' EXIT
+if [ "${1:-}" != example ] || ! (exec 3<>/dev/tcp/127.0.0.1/18080) 2>/dev/null; then
+  python3 stubs/stub.py 18080 01 test-token "$NOTIFY_LOG" &
+  stub=$!
+  trap 'kill $stub; rm -f "$NOTIFY_LOG"' EXIT
+fi
 
-dotnet test tests/tests.csproj
+if [ "${1:-}" = example ]; then
+  dotnet build example/example.csproj -nologo -v q
+  mono example/bin/Debug/net48/example.exe
+else
+  dotnet test tests/tests.csproj
+fi
