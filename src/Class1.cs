@@ -245,6 +245,7 @@ namespace mainlib
 
         private int _AreaIndex;
     }
+    // 代碼表: 代碼與說明
     public class cKEY_TEXT
     {
         public string KEY_ID { get => _KEY_ID; set => _KEY_ID = value; }
