@@ -1151,7 +1151,8 @@ namespace mainlib
                 intSum += intMode == 10 ? 1 : intMode;
             }
 
-            return (intSum % 10 == 0);
+            // 第7碼為7時, 其積28的和10可算作1或0
+            return (intSum % 10 == 0) || (arg_CompanyNo.Substring(6, 1) == "7" && intSum % 10 == 1);
         }
 
         public string GetRP_UID()

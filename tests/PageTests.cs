@@ -44,6 +44,8 @@ namespace tests
         {
             Assert.True(mf.checkCompanyNo("04595257"));
             Assert.False(mf.checkCompanyNo("12345678"));
+            // 第7碼為7: 和10算作0才通過
+            Assert.True(mf.checkCompanyNo("10458575"));
         }
 
         [Fact]
