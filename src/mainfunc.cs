@@ -65,7 +65,7 @@ namespace mainlib
                         ReturnID = rec;
                     }
                 }
-                catch (Exception err) { ReturnID = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return ReturnID;
             }
         }
@@ -218,7 +218,7 @@ namespace mainlib
                         rec = q1.CODE_TEXT;
                     }
                 }
-                catch (Exception err) { rec = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return rec;
             }
         }
@@ -310,7 +310,7 @@ namespace mainlib
                         rec = q1.LEVLE_TEXT;
                     }
                 }
-                catch (Exception err) { rec = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return rec;
             }
         }
@@ -331,7 +331,7 @@ namespace mainlib
                         rec = q1.CODE_TEXT;
                     }
                 }
-                catch (Exception err) { rec = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return rec;
             }
         }
@@ -1174,7 +1174,7 @@ namespace mainlib
                             sd = string.Format("PR{0}{1:00000}", DateTime.Now.Year.ToString(), rt.Value);
                         }
                     }
-                }catch(Exception err) { sd = err.Message; }
+                }catch(Exception err) { err.ToString(); }
                 return sd;
             }
         }
@@ -1194,7 +1194,7 @@ namespace mainlib
                         rtnError = q1.CLASS_NAME;
                     }
                 }
-                catch (Exception err) { rtnError = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return rtnError;
             }
         }
@@ -1302,9 +1302,9 @@ namespace mainlib
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                doStr = ex.ToString();
+                doStr = null;
             }
             return doStr;
         }
@@ -1333,9 +1333,9 @@ namespace mainlib
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                doStr = ex.ToString();
+                doStr = null;
             }
             return doStr;
         }

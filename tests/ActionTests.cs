@@ -29,6 +29,16 @@ namespace tests
             string id = mf.GetNewID();
             Assert.Equal(36, id.Length);
             Assert.NotEqual(id, mf.GetNewID());
+            // 預存程序失敗時傳回空字串, 不把錯誤訊息當成序號
+            Scalar<object>("DROP PROCEDURE GETNEWID");
+            try
+            {
+                Assert.Equal("", mf.GetNewID());
+            }
+            finally
+            {
+                Scalar<object>("CREATE PROCEDURE GETNEWID() SELECT CAST(UUID() AS CHAR)");
+            }
         }
 
         [Fact]
@@ -101,6 +111,16 @@ namespace tests
             string first = mf.GetRP_UID();
             Assert.Matches("^PR" + DateTime.Now.Year + "[0-9]{5}$", first);
             Assert.Equal(int.Parse(first.Substring(6)) + 1, int.Parse(mf.GetRP_UID().Substring(6)));
+            // 預存程序失敗時傳回空字串, 不把錯誤訊息當成編號
+            Scalar<object>("RENAME TABLE DOC_repairno TO DOC_repairno_off");
+            try
+            {
+                Assert.Equal("", mf.GetRP_UID());
+            }
+            finally
+            {
+                Scalar<object>("RENAME TABLE DOC_repairno_off TO DOC_repairno");
+            }
         }
 
         [Fact]

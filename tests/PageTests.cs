@@ -54,7 +54,7 @@ namespace tests
             string secret = mf.aesEncryptBase64("門市密碼 abc123", "key-1");
             Assert.NotEqual("門市密碼 abc123", secret);
             Assert.Equal("門市密碼 abc123", mf.aesDecryptBase64(secret, "key-1"));
-            Assert.Contains("CryptographicException", mf.aesDecryptBase64(secret, "key-2"));
+            Assert.Null(mf.aesDecryptBase64(secret, "key-2"));
         }
     }
 }
