@@ -371,7 +371,7 @@ namespace mainlib
 
            myAuthorization = string.Format("Bearer {0}", access_token);
            //屬性myAuthorization如果有值，才會帶入標頭
-           if (HttpPost(WebConfigurationManager.AppSettings["LineNotifyUrl"] ?? "https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
+           if (HttpPost(WebConfigurationManager.AppSettings["LineNotifyUrl"] ?? "https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == CONST_SUCCEED)
            {
                // This runs outside HttpPost's try block, so a body that is not a JSON object
                // throws to the caller instead of becoming an error string.
@@ -432,7 +432,7 @@ namespace mainlib
 
               myAuthorization = string.Format("Bearer {0}", access_token);
               //屬性myAuthorization如果有值，才會帶入標頭
-              if (HttpPost(WebConfigurationManager.AppSettings["LineNotifyUrl"] ?? "https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == 0)
+              if (HttpPost(WebConfigurationManager.AppSettings["LineNotifyUrl"] ?? "https://notify-api.line.me/api/notify", paramName, paramval, ref resMsg, myAuthorization) == CONST_SUCCEED)
               {
                   
                   var jobj = Newtonsoft.Json.Linq.JObject.Parse(resMsg);

@@ -25,9 +25,9 @@ namespace mainlib
     {
 
         //0是正常離開 
-        private int COSNT_SUCCEED = 0;
+        private int CONST_SUCCEED = 0;
         //1是無法正常離開
-        private int COSNT_FAILURE = 1;
+        private int CONST_FAILURE = 1;
 
         public string TrimOrEmpty(object oData)
         {
@@ -468,7 +468,7 @@ namespace mainlib
             ServiceResultStatus wssrs = new ServiceResultStatus();
             wssrs.ServiceName = "NEWPOS_POSKEY";
             wssrs.ServiceMessage = "";
-            wssrs.ServiceStatus = COSNT_SUCCEED;
+            wssrs.ServiceStatus = CONST_SUCCEED;
             cPOS_ecrdat cecr = new cPOS_ecrdat();
 
             cecr = GetPOS_ecrdat(ECRNO);
@@ -490,9 +490,9 @@ namespace mainlib
                     wssrs = ser.ReadObject(stream1) as ServiceResultStatus;
                     stream1.Close();
                 }
-                catch (Exception err) { wssrs.ServiceMessage = err.ToString(); wssrs.ServiceStatus = COSNT_FAILURE; }
+                catch (Exception err) { wssrs.ServiceMessage = err.ToString(); wssrs.ServiceStatus = CONST_FAILURE; }
             }
-            else { wssrs.ServiceMessage = "無此機號位址資料(" + ECRNO + ")"; wssrs.ServiceStatus = COSNT_FAILURE; }
+            else { wssrs.ServiceMessage = "無此機號位址資料(" + ECRNO + ")"; wssrs.ServiceStatus = CONST_FAILURE; }
             return wssrs;
         }
 
@@ -502,7 +502,7 @@ namespace mainlib
             ServiceResultStatus wssrs = new ServiceResultStatus();
             wssrs.ServiceName = "NEWPOS_HisSaleTran";
             wssrs.ServiceMessage = "";
-            wssrs.ServiceStatus = COSNT_SUCCEED;
+            wssrs.ServiceStatus = CONST_SUCCEED;
             cPOS_ecrdat cecr = new cPOS_ecrdat();
 
             cecr = GetPOS_ecrdat(ECRNO);
@@ -531,9 +531,9 @@ namespace mainlib
                     wssrs = ser.ReadObject(stream1) as ServiceResultStatus;
                     stream1.Close();
                 }
-                catch (Exception err) { wssrs.ServiceMessage = err.ToString(); wssrs.ServiceStatus = COSNT_FAILURE; }
+                catch (Exception err) { wssrs.ServiceMessage = err.ToString(); wssrs.ServiceStatus = CONST_FAILURE; }
             }
-            else { wssrs.ServiceMessage = "無此機號位址資料(" + ECRNO + ")"; wssrs.ServiceStatus = COSNT_FAILURE; }
+            else { wssrs.ServiceMessage = "無此機號位址資料(" + ECRNO + ")"; wssrs.ServiceStatus = CONST_FAILURE; }
             return wssrs;
         }
 
@@ -560,7 +560,7 @@ namespace mainlib
         {
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
-                int rev = COSNT_SUCCEED;
+                int rev = CONST_SUCCEED;
                 try
                 {
                     Nullable<int> rt;
@@ -574,7 +574,7 @@ namespace mainlib
                 catch (Exception err)
                 {
                     err.ToString();
-                    rev = COSNT_FAILURE;
+                    rev = CONST_FAILURE;
                 }
                 return rev;
             }
@@ -1221,7 +1221,7 @@ namespace mainlib
         {
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
-                int rev = COSNT_SUCCEED;
+                int rev = CONST_SUCCEED;
                 try
                 {
                     Nullable<int> rt;
@@ -1235,7 +1235,7 @@ namespace mainlib
                 catch (Exception err)
                 {
                     err.ToString();
-                    rev = COSNT_FAILURE;
+                    rev = CONST_FAILURE;
                 }
                 return rev;
             }
@@ -1262,7 +1262,7 @@ namespace mainlib
         {
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
-                string rev = COSNT_FAILURE.ToString();
+                string rev = CONST_FAILURE.ToString();
                 try 
                 {
                     Nullable<int> rt;
