@@ -164,13 +164,11 @@ namespace mainlib
                 int rev = 0;
                 try
                 {
-                    Nullable<int> rt;
                     var q = from a in db.PUTSYSTEMSTATUS(PROC_NAME, PROC_STATUS)
                             select a;
                     foreach (Nullable<int> rec in q)
                     {
-                        rt = rec;
-                        rev = rt.Value;
+                        rev = rec.Value;
                     }
                 }
                 catch (Exception err) { err.ToString(); }
@@ -185,13 +183,11 @@ namespace mainlib
                 int rev = 0;
                 try
                 {
-                    Nullable<int> rt;
                     var q = from a in db.POS_收銀機鍵位設定(MODE, ECR_SERNO, COMCODE, ECR_NO, USER_ID)
                             select a;
                     foreach (Nullable<int> rec in q)
                     {
-                        rt = rec;
-                        rev = rt.Value;
+                        rev = rec.Value;
                     }
                 }
                 catch (Exception err) { err.ToString(); }
@@ -230,7 +226,6 @@ namespace mainlib
         {
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
-                string rtnError = "";
                 var rec = new cPOS_passwd();
                 rec.comcode = "";
                 rec.USER_ID = "";
@@ -251,7 +246,7 @@ namespace mainlib
                         break;
                     }
                 }
-                catch (Exception err) { rtnError = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return rec;
             }
 
@@ -341,7 +336,6 @@ namespace mainlib
         {
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
-                string rec = "";
                 var rvn = new cSYS_VNDRDAT();
                 rvn.VNDRNO = "";
                 rvn.VNDRNAME = "";
@@ -361,7 +355,7 @@ namespace mainlib
                         break;
                     }
                 }
-                catch (Exception err) { rec = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return rvn;
             }
         }
@@ -373,13 +367,11 @@ namespace mainlib
                 int rev = 0;
                 try
                 {
-                    Nullable<int> rt;
                     var q = from a in db.SYS_系統選單資料更新()
                             select a;
                     foreach (Nullable<int> rec in q)
                     {
-                        rt = rec;
-                        rev = rt.Value;
+                        rev = rec.Value;
                     }
                 }
                 catch (Exception err) { err.ToString(); }
@@ -394,13 +386,11 @@ namespace mainlib
                 int rev = 0;
                 try
                 {
-                    Nullable<int> rt;
                     var q = from a in db.SYS_系統選單使用權限更新(user_id)
                             select a;
                     foreach (Nullable<int> rec in q)
                     {
-                        rt = rec;
-                        rev = rt.Value;
+                        rev = rec.Value;
                     }
                 }
                 catch (Exception err) { err.ToString(); }
@@ -469,9 +459,7 @@ namespace mainlib
             wssrs.ServiceName = "NEWPOS_POSKEY";
             wssrs.ServiceMessage = "";
             wssrs.ServiceStatus = CONST_SUCCEED;
-            cPOS_ecrdat cecr = new cPOS_ecrdat();
-
-            cecr = GetPOS_ecrdat(ECRNO);
+            cPOS_ecrdat cecr = GetPOS_ecrdat(ECRNO);
 
             if (cecr.ECR_IP.Trim().Length > 0)
             {
@@ -503,9 +491,7 @@ namespace mainlib
             wssrs.ServiceName = "NEWPOS_HisSaleTran";
             wssrs.ServiceMessage = "";
             wssrs.ServiceStatus = CONST_SUCCEED;
-            cPOS_ecrdat cecr = new cPOS_ecrdat();
-
-            cecr = GetPOS_ecrdat(ECRNO);
+            cPOS_ecrdat cecr = GetPOS_ecrdat(ECRNO);
 
             if (cecr.ECR_IP.Trim().Length > 0)
             {
@@ -563,12 +549,10 @@ namespace mainlib
                 int rev = CONST_SUCCEED;
                 try
                 {
-                    Nullable<int> rt;
                     var q = from a in db.POS_作廢發票存檔(MODE, ECR_NO, SYS_DATE, TRN_COUNT, COMNO) select a;
                     foreach (Nullable<int> rec in q)
                     {
-                        rt = rec;
-                        rev = rt.Value;
+                        rev = rec.Value;
                     }
                 }
                 catch (Exception err)
@@ -588,7 +572,6 @@ namespace mainlib
         {
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
-                string rtnError = "";
                 var rec = new cSYS_empdat();
                 rec.MsgId = "";
                 rec.EMPKIND = "";
@@ -605,12 +588,12 @@ namespace mainlib
                         rec.MsgId = r.MsgId.Trim();
                         rec.EMPKIND = r.EMPKIND.Trim();
                         rec.EMPNO = r.EMPNO.Trim();
-                        rec.VNDRNO = TrimOrEmpty(r.VNDRNO).Trim();
+                        rec.VNDRNO = TrimOrEmpty(r.VNDRNO);
                         rec.EMPNAME = r.EMPNAME.Trim();
                         break;
                     }
                 }
-                catch (Exception err) { rtnError = err.ToString(); }
+                catch (Exception err) { err.ToString(); }
                 return rec;
             }
 
@@ -672,7 +655,6 @@ namespace mainlib
                 else if (CWB.area == "連江縣") { doc.Load("http://www.cwb.gov.tw/rss/forecast/36_22.xml"); }
                 else doc.Load("http://www.cwb.gov.tw/rss/forecast/36_02.xml");
 
-                XmlNodeList nodelist = doc.SelectNodes("/rss/channel/item");
                 foreach (XmlNode node in doc.SelectNodes("/rss/channel/item"))
                 {
                     if (node.HasChildNodes)
@@ -706,7 +688,6 @@ namespace mainlib
         //- 測試網路連線
         public Boolean IsConnectedToInternet(string hostName)
         {
-            bool returnValue = false;
             System.Net.NetworkInformation.Ping ping = new System.Net.NetworkInformation.Ping();
             try
             {
@@ -716,7 +697,7 @@ namespace mainlib
                     return true;
             }
             catch { }
-            return returnValue;
+            return false;
         }
 
 
@@ -804,7 +785,6 @@ namespace mainlib
                 rec.CREATE_DT = DateTime.Now;
                 rec.NO_STORE = string.Empty;
 
-                string rev = string.Empty;
                 string rd = string.Empty;
 
                 var q = from db1 in db.SYS_userdat
@@ -1160,18 +1140,14 @@ namespace mainlib
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
                 string sd = string.Empty;
-                Nullable<Int32> rt;
                 try 
                 {
                     var q = from a in db.DOC_取請修編號() select a;
                     foreach (Nullable<Int32> rec in q)
                     {
-                        rt = rec;
-                        if (rt.Value > 0)
+                        if (rec.Value > 0)
                         {
-                            DateTime t = DateTime.Today;
-                            var year = t.Year;
-                            sd = string.Format("PR{0}{1:00000}", DateTime.Now.Year.ToString(), rt.Value);
+                            sd = string.Format("PR{0}{1:00000}", DateTime.Now.Year, rec.Value);
                         }
                     }
                 }catch(Exception err) { err.ToString(); }
@@ -1224,12 +1200,10 @@ namespace mainlib
                 int rev = CONST_SUCCEED;
                 try
                 {
-                    Nullable<int> rt;
                     var q = from a in db.TSQL_目標業績(STORE_NO, BEGDT, ENDDT, SALE_AMT, CREATE_ID) select a;
                     foreach (Nullable<int> rec in q)
                     {
-                        rt = rec;
-                        rev = rt.Value;
+                        rev = rec.Value;
                     }
                 }
                 catch (Exception err)
@@ -1265,12 +1239,10 @@ namespace mainlib
                 string rev = CONST_FAILURE.ToString();
                 try 
                 {
-                    Nullable<int> rt;
                     var q = from a in db.SYS_帳號密碼更新(SYS_USERDAT.USER_ID, SYS_USERDAT.USER_PASSWD) select a;
                     foreach (Nullable<int> rec in q)
                     {
-                        rt = rec;
-                        rev = rt.Value.ToString();
+                        rev = rec.Value.ToString();
                     }
                 }
                 catch (Exception err) { err.ToString(); }
