@@ -1159,7 +1159,7 @@ namespace mainlib
         {
             using (NEWPMSEntities db = new NEWPMSEntities())
             {
-                string rtnError = "";
+                string rec = "";
                 try
                 {
                     var q = from a in db.SYS_repairptype
@@ -1167,11 +1167,11 @@ namespace mainlib
                             select a;
                     foreach (var q1 in q)
                     {
-                        rtnError = q1.CLASS_NAME;
+                        rec = q1.CLASS_NAME;
                     }
                 }
                 catch (Exception err) { err.ToString(); }
-                return rtnError;
+                return rec;
             }
         }
 
@@ -1266,10 +1266,10 @@ namespace mainlib
                 byte[] source = System.Text.Encoding.UTF8.GetBytes(SourceStr); //SourceStr是傳入的原始資料
                 using (MemoryStream Memory = new MemoryStream())
                 {
-                    using (CryptoStream crypro = new CryptoStream(Memory, aes.CreateEncryptor(), CryptoStreamMode.Write))
+                    using (CryptoStream crypto = new CryptoStream(Memory, aes.CreateEncryptor(), CryptoStreamMode.Write))
                     {
-                        crypro.Write(source, 0, source.Length);
-                        crypro.FlushFinalBlock();
+                        crypto.Write(source, 0, source.Length);
+                        crypto.FlushFinalBlock();
                         doStr = Convert.ToBase64String(Memory.ToArray());
                     }
                 }
@@ -1297,10 +1297,10 @@ namespace mainlib
                 byte[] source = Convert.FromBase64String(SourceStr); //SourceStr是傳入的密文資料
                 using (MemoryStream Memory = new MemoryStream())
                 {
-                    using (CryptoStream crypro = new CryptoStream(Memory, aes.CreateDecryptor(), CryptoStreamMode.Write))
+                    using (CryptoStream crypto = new CryptoStream(Memory, aes.CreateDecryptor(), CryptoStreamMode.Write))
                     {
-                        crypro.Write(source, 0, source.Length);
-                        crypro.FlushFinalBlock();
+                        crypto.Write(source, 0, source.Length);
+                        crypto.FlushFinalBlock();
                         doStr = System.Text.Encoding.UTF8.GetString(Memory.ToArray());
                     }
                 }
