@@ -378,7 +378,7 @@ namespace mainlib
                var jobj = Newtonsoft.Json.Linq.JObject.Parse(resMsg);
                // jn and jv come from the same Properties() sequence, so index i in one matches
                // index i in the other.
-               var jn = jobj.Properties().Select(item => item.Name.ToString()).ToArray(); //key
+               var jn = jobj.Properties().Select(item => item.Name).ToArray(); //key
                var jv = jobj.Properties().Select(item => item.Value.ToString()).ToArray(); //value
                if (jv != null)
                {
@@ -436,7 +436,7 @@ namespace mainlib
               {
                   
                   var jobj = Newtonsoft.Json.Linq.JObject.Parse(resMsg);
-                  var jn = jobj.Properties().Select(item => item.Name.ToString()).ToArray(); //key
+                  var jn = jobj.Properties().Select(item => item.Name).ToArray(); //key
                   var jv = jobj.Properties().Select(item => item.Value.ToString()).ToArray(); //value
                   if (jv != null)
                   {
